@@ -29,7 +29,7 @@ public class GameOverTap : MonoBehaviour
                 OneGo = true;
             }
 
-            if (BlackFon.GetComponent<Image>().color.a > 0){
+            if (BlackFon.GetComponent<Image>().color.a < 1){
                 // Each frame adds 0.037 to alpha, so a full 0 to 1 fade takes about 28 frames.
                 float alphaC = (BlackFon.GetComponent<Image>().color.a + 0.037f);
                 Color thisColorC = BlackFon.GetComponent<Image>().color;

@@ -29,7 +29,7 @@ public class LevelsOther : MonoBehaviour
     int MaxLvl;
     bool NoLoop;
     int Non;
-    int Mig;
+    int Mig = 1;
 
     /// <summary>
     /// Missing keys are written with 1, so other scripts that read ThisLvl and MaxLvl find the same

@@ -61,6 +61,7 @@ public class MenuSound : MonoBehaviour
             // hidden and the other fully shown.
             ResetSound = true;
         }
+        else ExitNaw = true;
     }
 
 
