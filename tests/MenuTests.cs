@@ -25,8 +25,8 @@ public class MenuTests : GameTest
 
     [Theory]
     [InlineData(1776, 1, 1776f / 1777)]
-    [InlineData(4777, 3, 0f)]
-    [InlineData(7777, 4, 0f)]
+    [InlineData(6000, 3, 1223f / 7777)]
+    [InlineData(9000, 4, 1223f / 10777)]
     [InlineData(10777, 4, 1f)]
     public void MenuAtStart_LifetimeTotalSetsMaxLevel(int scoreAll, int maxLvl, float fill)
     {
