@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public class Scene
 {
-    public const double FrameTime = 0.02;
+    const double FrameTime = 0.02;
 
     class Routine
     {
