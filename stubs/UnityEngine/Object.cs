@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && Exists && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal override bool Exists => !destroyed && (transform.parent == null || transform.parent.gameObject.Exists);
 
         public void SetActive(bool value) => active = value;
