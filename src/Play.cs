@@ -102,21 +102,21 @@ public class Play : MonoBehaviour
 			// the offset twice.
 			ScoreAll = ScoreAll - 1777;
 
-			// The remainder is divided by the next threshold, not by the width of the band.
-			// Example: 3277 becomes 1500, giving 1500 / 4777, about 0.31.
-			LineNext.GetComponent<Image> ().fillAmount = ScoreAll / 4777;
+			// The remainder is divided by the width of the band, 3000.
+			// Example: 3277 becomes 1500, giving 1500 / 3000, 0.5.
+			LineNext.GetComponent<Image> ().fillAmount = ScoreAll / 3000;
 		} else if (ScoreAll < 7777) {
 			PlayerPrefs.SetInt ("MaxLvl", 3);
 			NumberLevel.GetComponent<Image> ().sprite = NumLevel_3;
 			ScoreAll = ScoreAll - 4777;
 
-			LineNext.GetComponent<Image> ().fillAmount = ScoreAll / 7777;
+			LineNext.GetComponent<Image> ().fillAmount = ScoreAll / 3000;
 		} else if (ScoreAll < 10777) {
 			PlayerPrefs.SetInt ("MaxLvl", 4);
 			NumberLevel.GetComponent<Image> ().sprite = NumLevel_4;
 			ScoreAll = ScoreAll - 7777;
 
-			LineNext.GetComponent<Image> ().fillAmount = ScoreAll / 10777;
+			LineNext.GetComponent<Image> ().fillAmount = ScoreAll / 3000;
 		} else {
 			PlayerPrefs.SetInt ("MaxLvl", 4);
 			NumberLevel.GetComponent<Image> ().sprite = NumLevel_4;

@@ -113,7 +113,7 @@ public class PlayerControl : MonoBehaviour
 
 				// Integer percentage of the best score. Example: 30 * 100 / 120 = 25, which plays
 				// S[1]. S needs at least 5 clips.
-				if (ScoreSave * 100 / BestScoreSave < 20) {
+				if (ScoreSave == 0 || ScoreSave * 100 / BestScoreSave < 20) {
 					gameObject.GetComponent<AudioSource> ().PlayOneShot (S [0]);
 					return;
 				}

@@ -30,7 +30,7 @@ public class Rooms : MonoBehaviour {
 	}
 	public void Search(){
 		if (Rooms_1.Length <= Room_Naw) {
-			PlayerPrefs.SetInt(Room_Naw_Save.ToString(), 0);
+			PlayerPrefs.SetInt(Room_Naw_Save.ToString(), 1);
 			Room_Naw = 0;
 		} else {
 			// Saves the next index; with 3 rooms, showing room 2 saves 3, which the next run

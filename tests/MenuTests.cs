@@ -19,14 +19,14 @@ public class MenuTests : GameTest
         Assert.False(Scene.Find("BlackFon").activeInHierarchy);
         Assert.Equal("BEST : 7", Get<Text>("BestScore").text);
         Assert.Equal("NumLevel_2", Get<Image>("NumberLevel").sprite.name);
-        Assert.Equal(1500f / 4777, Get<Image>("LineNext").fillAmount, 0.001f);
+        Assert.Equal(1500f / 3000, Get<Image>("LineNext").fillAmount, 0.001f);
         Assert.Equal(2, PlayerPrefs.GetInt("MaxLvl"));
     }
 
     [Theory]
     [InlineData(1776, 1, 1776f / 1777)]
-    [InlineData(6000, 3, 1223f / 7777)]
-    [InlineData(9000, 4, 1223f / 10777)]
+    [InlineData(6000, 3, 1223f / 3000)]
+    [InlineData(9000, 4, 1223f / 3000)]
     [InlineData(10777, 4, 1f)]
     public void MenuAtStart_LifetimeTotalSetsMaxLevel(int scoreAll, int maxLvl, float fill)
     {

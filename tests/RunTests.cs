@@ -59,6 +59,11 @@ public class RunTests : GameTest
     [Fact]
     public void GameOver_SavesScoreBestAndTotalAndShowsPanel()
     {
+        Start("frames 1", "tap Play", "frames 15", "hit", "frames 25");
+        Assert.Equal("0", Get<Text>("Best_num").text);
+        Assert.Equal("sound: S0", Output.ToString().Trim());
+
+        Output.GetStringBuilder().Clear();
         GameOver();
         int score = PlayerPrefs.GetInt("Score");
         Assert.True(score > 0);
@@ -112,7 +117,7 @@ public class RunTests : GameTest
 
     [Theory]
     [InlineData(1, "Room_1.2", 2)]
-    [InlineData(3, "Room_1.1", 0)]
+    [InlineData(3, "Room_1.1", 1)]
     public void RoomVariants_ShowsSavedVariantRemovesOthersSavesNext(int saved, string shown, int next)
     {
         PlayerPrefs.SetInt("1", saved);
