@@ -32,7 +32,7 @@ public class Play : MonoBehaviour
 
 	public GameObject EventS;
 
-	bool BoolGameOver;
+	bool BoolStartGame;
 
 	int Loop;
 
@@ -131,7 +131,7 @@ public class Play : MonoBehaviour
 	public void OnMouseDown ()
 	{
 		// Any tap on this collider starts the fade-out handled in Update.
-		BoolGameOver = true;
+		BoolStartGame = true;
 	}
 
 	// Update is called once per frame
@@ -155,7 +155,7 @@ public class Play : MonoBehaviour
 
 
 
-		if (BoolGameOver) {
+		if (BoolStartGame) {
 			// Text_Score fades in by 0.1 per frame while every other start element fades out, so
 			// it takes about 10 frames from 0. The end test reads only Text_Score.
 			if (Text_Score.GetComponent<Text> ().color.a < 1) {
@@ -211,7 +211,7 @@ public class Play : MonoBehaviour
 				PlayUp.GetComponent<Image> ().color = color9;
 			} else {
 				// Cleared before GoNaw so the hand-off runs only once.
-				BoolGameOver = false;
+				BoolStartGame = false;
 				GoNaw ();
 			}
 		}
