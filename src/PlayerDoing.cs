@@ -14,7 +14,7 @@ public class PlayerDoing : MonoBehaviour
 	int ScoreInt;
 	public RectTransform Text_ScoreGame;
 
-	bool DontJobs;
+	bool TapsOn;
 	bool ScoreActivity;
 
 	int RoomNoLoop;
@@ -68,7 +68,7 @@ public class PlayerDoing : MonoBehaviour
 		yield return new WaitForSeconds (0.57f);
 
 
-		DontJobs = true;
+		TapsOn = true;
 		ScoreActivity = true;
 	}
 	
@@ -116,7 +116,7 @@ public class PlayerDoing : MonoBehaviour
 
 
 		// Each tap toggles direction, but only once the start delay has ended.
-		if (DontJobs == true)
+		if (TapsOn == true)
 		if (TransformGo == true)
 			TransformGo = false;
 		else
