@@ -11,7 +11,7 @@ public class Rooms : MonoBehaviour {
 	
 	public int Room_Naw_Save;
 	
-	private bool GamaDestroy;
+	private bool DestroyRooms;
 	
 	private int LengthMax;
 	
@@ -40,18 +40,18 @@ public class Rooms : MonoBehaviour {
 			PlayerPrefs.SetInt(Room_Naw_Save.ToString(), RoomInSave);
 		}
 		Rooms_1[Room_Naw].SetActive(true);
-		GamaDestroy = true;
+		DestroyRooms = true;
 	}
 	
 	void FixedUpdate () {
-		if (GamaDestroy) {
+		if (DestroyRooms) {
 			// Removes one room per physics step, skipping the shown room.
 			if (LengthNaw < LengthMax) {
 				if (LengthNaw != Room_Naw)
 					Destroy(Rooms_1[LengthNaw]);
 				LengthNaw++;
 			} else {
-				GamaDestroy = false;
+				DestroyRooms = false;
 			}
 		}
 	}
