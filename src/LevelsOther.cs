@@ -28,8 +28,8 @@ public class LevelsOther : MonoBehaviour
     int ThisLvl;
     int MaxLvl;
     bool NoLoop;
-    int Non;
-    int Mig = 1;
+    int LevelChange;
+    int Pulse = 1;
 
     /// <summary>
     /// Missing keys are written with 1, so other scripts that read ThisLvl and MaxLvl find the same
@@ -133,7 +133,7 @@ public class LevelsOther : MonoBehaviour
                 // 1, 2, 3, then back to 1.
                 if(ThisLvl < MaxLvl) ThisLvl++;
                 else ThisLvl = 1;
-                Non = 1;
+                LevelChange = 1;
             }
             
             PlayerPrefs.SetInt("ThisLvl", ThisLvl);
@@ -145,33 +145,33 @@ public class LevelsOther : MonoBehaviour
 
         // Adding 0.037 per frame takes the black overlay from 0 to full in about 28 frames. Only
         // then is scene 0 reloaded, and it then shows the newly saved level.
-        if(Non == 1) if (Black.GetComponent<Image>().color.a < 1){
+        if(LevelChange == 1) if (Black.GetComponent<Image>().color.a < 1){
             float alpha = (Black.GetComponent<Image>().color.a + 0.037f);
             Color thisColor = Black.GetComponent<Image>().color;
             thisColor.a = alpha;
             Black.GetComponent<Image>().color = thisColor;
         }
         else{
-            Non = 0;
+            LevelChange = 0;
             Application.LoadLevel(0);
         }
 
-        // Mig switches between 1 and -1 so LevelNext pulses up and down by 0.01 per frame, about
+        // Pulse switches between 1 and -1 so LevelNext pulses up and down by 0.01 per frame, about
         // 100 frames each way.
-        if(Mig == 1) if(LevelNext.GetComponent<Image>().color.a < 1){
+        if(Pulse == 1) if(LevelNext.GetComponent<Image>().color.a < 1){
             float alpha = (LevelNext.GetComponent<Image>().color.a + 0.01f);
             Color thisColor = LevelNext.GetComponent<Image>().color;
             thisColor.a = alpha;
             LevelNext.GetComponent<Image>().color = thisColor;
         }
-        else Mig = -1;
+        else Pulse = -1;
         
-        if(Mig == -1) if(LevelNext.GetComponent<Image>().color.a > 0){
+        if(Pulse == -1) if(LevelNext.GetComponent<Image>().color.a > 0){
             float alpha = (LevelNext.GetComponent<Image>().color.a - 0.01f);
             Color thisColor = LevelNext.GetComponent<Image>().color;
             thisColor.a = alpha;
             LevelNext.GetComponent<Image>().color = thisColor;
         }
-        else Mig = 1;
+        else Pulse = 1;
     }
 }
