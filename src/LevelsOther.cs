@@ -69,7 +69,7 @@ public class LevelsOther : MonoBehaviour
             Fon.color = new Color32(0,137,255,255);
             Player.color = new Color32(0,137,255,255);
             LightL.color = new Color32(0,100,230,255);
-            LightL.intensity = (float) 5.77;
+            LightL.intensity = 5.77f;
         }
 
         if(ThisLvl == 2){
@@ -84,7 +84,7 @@ public class LevelsOther : MonoBehaviour
             Fon.color = new Color32(157,0,167,255);
             Player.color = new Color32(157,0,187,255);
             LightL.color = new Color32(157,0,197,255);
-            LightL.intensity = (float) 3.77;
+            LightL.intensity = 3.77f;
         }
 
         if(ThisLvl == 3){
@@ -99,7 +99,7 @@ public class LevelsOther : MonoBehaviour
             Fon.color = new Color32(0,157,27,255);
             Player.color = new Color32(0,187,37,255);
             LightL.color = new Color32(0,217,27,255);
-            LightL.intensity = (float) 5.77;
+            LightL.intensity = 5.77f;
         }
 
         if(ThisLvl == 4){
@@ -114,7 +114,7 @@ public class LevelsOther : MonoBehaviour
             Fon.color = new Color32(255,137,0,255);
             Player.color = new Color32(255,107,0,255);
             LightL.color = new Color32(255,77,0,255);
-            LightL.intensity = (float) 5.77;
+            LightL.intensity = 5.77f;
         }
 
         
