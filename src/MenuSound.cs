@@ -79,27 +79,23 @@ public class MenuSound : MonoBehaviour
         if(SaveSound == 0){
             AudioListener.pause = true;
 
-            float AlpaYes = 0; 
             Color ColorYes = SoundsYes.GetComponent<Image>().color;
-            ColorYes.a = AlpaYes;
+            ColorYes.a = 0;
             SoundsYes.GetComponent<Image>().color = ColorYes;
 
-            float AlpaNo =1; 
             Color ColorNo = SoundsNo.GetComponent<Image>().color;
-            ColorNo.a = AlpaNo;
+            ColorNo.a = 1;
             SoundsNo.GetComponent<Image>().color = ColorNo;
         }
         else{
             AudioListener.pause = false;
 
-            float AlpaYes =1; 
             Color ColorYes = SoundsYes.GetComponent<Image>().color;
-            ColorYes.a = AlpaYes;
+            ColorYes.a = 1;
             SoundsYes.GetComponent<Image>().color = ColorYes;
 
-            float AlpaNo =0; 
             Color ColorNo = SoundsNo.GetComponent<Image>().color;
-            ColorNo.a = AlpaNo;
+            ColorNo.a = 0;
             SoundsNo.GetComponent<Image>().color = ColorNo;
         }
     }
